@@ -216,9 +216,7 @@ public class BoundsReader : MonoBehaviour {
 		m_lastCameraBounds = this.GetCameraBounds();
 		old_position = this.transform.position;
 		old_scale = this.transform.lossyScale;
-		// Throws if no camera resolves, because RenderingCamera is dereferenced here without a
-		// null check.
-		old_cameraAspect = RenderingCamera.aspect;
+		old_cameraAspect = (RenderingCamera != null) ? RenderingCamera.aspect : 0f;
 		old_rotation = this.transform.rotation;
 		if (m_spriteRenderer != null) {
 			old_sprite = m_spriteRenderer.sprite;
