@@ -15,6 +15,8 @@ public class GradientMesh : MonoBehaviour {
 	[Tooltip("If you use custom material you probably want to enable this.")]
 	public bool generateUVs = false;
 
+	private Mesh m_mesh;
+
 	protected void OnEnable() {
 		SetupGradient();
 	}
@@ -26,8 +28,11 @@ public class GradientMesh : MonoBehaviour {
 	public void SetupGradient() {
 		MeshFilter filter = gameObject.AddOrGetComponent<MeshFilter>();
 		// Halves are passed because GenerateMesh spans minus to plus its arguments. A new mesh is
-		// created on every enable or regenerate.
-		filter.sharedMesh = GenerateMesh(meshWidth * 0.5f, meshHeight * 0.5f, null);
+		// created on every enable or regenerate, and the one made before is destroyed.
+		if (m_mesh != null) {
+			DestroyImmediate(m_mesh);
+		}
+		filter.sharedMesh = m_mesh = GenerateMesh(meshWidth * 0.5f, meshHeight * 0.5f, null);
 		MeshRenderer renderer = gameObject.AddOrGetComponent<MeshRenderer>();
 		renderer.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
 		renderer.receiveShadows = false;

@@ -27,6 +27,7 @@ namespace UnityEngine {
 			}
 			o.destroyed = true;
 		}
+		public static void DestroyImmediate(Object o) { Destroy(o); }
 	}
 
 	public class GameObject : Object {
