@@ -32,10 +32,10 @@ public class ParticleScaler : MonoBehaviour {
 			main.startSpeedMultiplier *= scale;
 			main.gravityModifierMultiplier *= scale;
 
-			var pn = p.noise;
-			if (pn.enabled) {
-				pn.octaveMultiplier *= scale;
-				pn.strengthMultiplier *= scale;
+			var noise = p.noise;
+			if (noise.enabled) {
+				noise.octaveMultiplier *= scale;
+				noise.strengthMultiplier *= scale;
 			}
 		}
 	}
@@ -55,9 +55,9 @@ public class ParticleScaler : MonoBehaviour {
 		if (Mathf.Abs(xScale - prevXScale) > 0.01f) {
 			// Only the ratio is applied. Example: a change from 2 to 3 multiplies by 1.5. A lossy
 			// x scale of 0 would make the next ratio divide by zero.
-			float diff = (xScale / prevXScale);
+			float ratio = xScale / prevXScale;
 			prevXScale = xScale;
-			SetParticleSystemScale(diff, particleSystems);
+			SetParticleSystemScale(ratio, particleSystems);
 		}
 	}
 }
