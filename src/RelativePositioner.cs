@@ -134,10 +134,10 @@ public class RelativePositioner : RelativeTransformerBase {
 			}
 			// This is the offset from the chosen anchor point of the own bounds to the pivot.
 			// Adding it to the target keeps that anchor on the target point.
-			Vector3 anchorPos = this.transform.position - GetAnchorPosition(m_anchor, ownBounds, RenderingCamera, m_pixelMargins);
+			Vector3 anchorOffset = this.transform.position - GetAnchorPosition(m_anchor, ownBounds, RenderingCamera, m_pixelMargins);
 
 			Vector3 relPos = GetRelativePosition(m_relativePosition, parentBounds);
-			Vector3 finalPos = relPos + anchorPos + new Vector3(m_absoluteOffset.x, m_absoluteOffset.y);
+			Vector3 finalPos = relPos + anchorOffset + new Vector3(m_absoluteOffset.x, m_absoluteOffset.y);
 			this.transform.position = new Vector3(finalPos.x, finalPos.y, this.transform.position.z);
 			// Invalidate right after moving, so the next read of the own bounds reflects the new
 			// position.
